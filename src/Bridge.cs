@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class Bridge : AbstractCharacterVariant
+{
+    protected override bool ExecuteAbility()
+    {
+        if (CanAbilityBeActivated() == false)
+            return false;
+        
+        animator.SetTrigger("Activate");
+        Debug.Log("Activated Bridge");
+        return true;
+    }
+
+    /// <summary>
+    /// Needs an empty cell ahead, a non-empty cell two ahead and no falling floor here or two
+    /// ahead; both locals are named the other way round.
+    /// </summary>
+    public override bool CanAbilityBeActivated()
+    {
+        Vector2Int twoTilesAheadLocation = rotationController.forward + movementController.currentGridLocation;
+        bool isForwardGridLocationEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(twoTilesAheadLocation);
+        
+        Vector2Int tileAheadLocation = rotationController.forward * 2 + movementController.currentGridLocation;
+        bool isTileAheadNotEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(tileAheadLocation) == false;
+        
+        bool isFloorUnderneath =
+            GameManager.instance.currentLevel.worldManager.IsGridLocationFallingFloor(
+                movementController.currentGridLocation, out FallTrigger ft) ||
+            GameManager.instance.currentLevel.worldManager.IsGridLocationFallingFloor(tileAheadLocation, out ft);
+        
+        return isForwardGridLocationEmpty && isTileAheadNotEmpty && isFloorUnderneath == false;
+    }
+    
+    void OnDrawGizmos()
+    {
+        if (!Application.isPlaying)
+            return;
+
+        // The gizmo sits halfway between the two checked cells, 1.5 tiles ahead.
+        Vector2 pos = rotationController.forward.ToVectorFloat() * 1.5f + movementController.currentGridLocation;
+        Gizmos.color = CanAbilityBeActivated() ? Color.green : Color.red;
+        Gizmos.DrawSphere(pos.ToVector3NewY(0.0f), 0.25f);
+    }
+}
