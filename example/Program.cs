@@ -69,13 +69,21 @@ public static class Program
         {
             if (numbers.Length == 2)
                 InputSystem.Set("<Mouse>/position", new Vector2(numbers[0], numbers[1]));
-            InputSystem.Set(key.control, key.value);
-            Engine.Step(frameTime);
-            InputSystem.Set(key.control, Vector2.zero);
+            Press(key.control, key.value);
             Frames(1);
         }
         else
             Console.WriteLine($"Unknown command: {command}");
+    }
+
+    /// <summary>
+    /// Holds a control for one frame, then releases it.
+    /// </summary>
+    public static void Press(string control, Vector2 value)
+    {
+        InputSystem.Set(control, value);
+        Engine.Step(frameTime);
+        InputSystem.Set(control, Vector2.zero);
     }
 
     static void Frames(float seconds)
