@@ -36,13 +36,11 @@ namespace UnityEngine.InputSystem
     {
         readonly InputActionType type;
         readonly string binding;
-        public readonly string name;
         public InputActionPhase phase { get; private set; }
         public event Action<CallbackContext> performed;
 
         public InputAction(string name, InputActionType type, string binding)
         {
-            this.name = name;
             this.type = type;
             this.binding = binding;
         }
