@@ -1,8 +1,9 @@
+using System;
 using UnityEngine;
 
 /// <summary>
-/// Reads the level's grid from its colliders: one physics query a cell, by layer. Works in edit mode
-/// too.
+/// Reads the level's grid from its colliders, with one physics query a cell over the floor and
+/// obstacle layers. Works in edit mode too.
 /// </summary>
 public class WorldManager : MonoBehaviour
 {
@@ -11,17 +12,18 @@ public class WorldManager : MonoBehaviour
 
     public bool IsGridLocationFloor(Vector2Int gridLocation)
     {
-        return Find(gridLocation, floorLayer) != null;
+        return Find(CollidersAt(gridLocation), floorLayer) != null;
     }
 
     public bool IsGridLocationEmpty(Vector2Int gridLocation)
     {
-        return Find(gridLocation, floorLayer) == null && Find(gridLocation, obstacleLayer) == null;
+        return CollidersAt(gridLocation).Length == 0;
     }
 
     public bool IsGridLocationWalkable(Vector2Int gridLocation)
     {
-        return Find(gridLocation, floorLayer) != null && Find(gridLocation, obstacleLayer) == null;
+        Collider[] colliders = CollidersAt(gridLocation);
+        return Find(colliders, floorLayer) != null && Find(colliders, obstacleLayer) == null;
     }
 
     /// <summary>
@@ -30,7 +32,7 @@ public class WorldManager : MonoBehaviour
     /// </summary>
     public bool IsGridLocationFallingFloor(Vector2Int gridLocation, out FallTrigger fallTrigger)
     {
-        Collider floor = Find(gridLocation, floorLayer);
+        Collider floor = Find(CollidersAt(gridLocation), floorLayer);
         fallTrigger = floor == null ? null : floor.GetComponentInChildren<FallTrigger>();
         return fallTrigger != null;
     }
@@ -40,15 +42,19 @@ public class WorldManager : MonoBehaviour
     /// </summary>
     public bool IsGridLocationDestructible(Vector2Int gridLocation, out Collider obstacle)
     {
-        obstacle = Find(gridLocation, obstacleLayer);
+        obstacle = Find(CollidersAt(gridLocation), obstacleLayer);
         if (obstacle != null && obstacle.GetComponent<Rock>() == null)
             obstacle = null;
         return obstacle != null;
     }
 
-    private Collider Find(Vector2Int gridLocation, int layer)
+    private Collider[] CollidersAt(Vector2Int gridLocation)
     {
-        Collider[] found = Physics.OverlapBox(gridLocation.ToVectorFloat().ToVector3NewY(), new Vector3(0.4f, 2.0f, 0.4f), Quaternion.identity, 1 << layer);
-        return found.Length > 0 ? found[0] : null;
+        return Physics.OverlapBox(gridLocation.ToVectorFloat().ToVector3NewY(), new Vector3(0.4f, 2.0f, 0.4f), Quaternion.identity, 1 << floorLayer | 1 << obstacleLayer);
+    }
+
+    private static Collider Find(Collider[] colliders, int layer)
+    {
+        return Array.Find(colliders, collider => collider.gameObject.layer == layer);
     }
 }
