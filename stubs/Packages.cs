@@ -27,9 +27,9 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public enum InputActionPhase { Disabled, Waiting, Performed }
 
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Button, PassThrough }
 
     /// <summary>A Button is Performed while its control is held; a PassThrough raises performed on every change.</summary>
     public class InputAction
