@@ -52,7 +52,7 @@ public abstract class AbstractCharacterVariant : MonoBehaviour
     
     void Update()
     {
-        if (currentlyControlled == true && GameManager.instance.inputController.GetActivateDown() && !lizard)
+        if (CanBeControlled() && GameManager.instance.inputController.GetActivateDown() && !lizard)
             ActivateAbility();
 
         // Lerping by 0.05 per frame shrinks the scale towards zero at a rate tied to the frame

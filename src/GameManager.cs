@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
         set
         {
             // Only ever increases, so replaying an earlier level does not lower saved progress.
-            if (_lastSolvedLevel < value)
+            if (lastSolvedLevel < value)
             {
                 Debug.Log("New 'last solved level' saved: " + value.ToString());
                 _lastSolvedLevel = value;

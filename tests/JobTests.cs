@@ -150,13 +150,14 @@ public class JobTests
     }
 
     [Fact]
-    public void PauseStopsMovesAndSwaps()
+    public void PauseStopsMovesSwapsAndAbilities()
     {
         Start();
-        Play("pause, right, swapright");
+        Play("up, pause, right, swapright, activate");
         var bridge = Find<Bridge>();
         Assert.True(GameManager.instance.currentLevel.isPaused);
         Assert.True(bridge.currentlyControlled);
+        Assert.False(bridge.activated);
         Assert.Equal(new Vector2Int(0, 1), bridge.movementController.currentGridLocation);
         Play("pause, right");
         Assert.Equal(new Vector2Int(1, 1), bridge.movementController.currentGridLocation);
@@ -165,6 +166,11 @@ public class JobTests
     [Fact]
     public void LastSolvedLevelDefaultsToTheActiveLevelAndOnlyRises()
     {
+        Start();
+        SaveDataManager.Save(2, "lastSolvedLevel", null, null);
+        GameManager.instance.NextLevel(true);
+        Assert.Equal(2, SaveDataManager.Load("lastSolvedLevel", -1, null, null, true));
+
         Start();
         GameManager.instance.LoadScene(1, false);
         Play("wait 0.1");
