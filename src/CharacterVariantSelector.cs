@@ -33,19 +33,19 @@ public class CharacterVariantSelector : MonoBehaviour
         if (GameManager.instance.currentLevel.isPaused == true)
             return;
         
-        if (global::GameManager.instance.inputController.GetSwapLeftDown() == true)
+        if (GameManager.instance.inputController.GetSwapLeftDown() == true)
         {
             swapCharacter(-1);
         }
 
-        if(global::GameManager.instance.inputController.GetSwapRightDown() == true)
+        if(GameManager.instance.inputController.GetSwapRightDown() == true)
         {
             swapCharacter(1);
         }
 
-        if (global::GameManager.instance.inputController.GetMouseClickDown() == true)
+        if (GameManager.instance.inputController.GetMouseClickDown() == true)
         {
-            if (Physics.Raycast(Camera.main.ScreenPointToRay(global::GameManager.instance.inputController.GetMouseAxis()), out RaycastHit hit))
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(GameManager.instance.inputController.GetMouseAxis()), out RaycastHit hit))
             {
                 AbstractCharacterVariant characterVariant = hit.transform.GetComponent<AbstractCharacterVariant>();
                 if (characterVariant != null)
