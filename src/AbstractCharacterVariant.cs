@@ -58,8 +58,8 @@ public abstract class AbstractCharacterVariant : MonoBehaviour
         // Lerping by 0.05 per frame shrinks the scale towards zero at a rate tied to the frame
         // rate.
         if (lizard)
-            if (UnityEngine.Vector3.Distance(movementController.desiredGridLocation.ToVectorFloat(), movementController.currentWorldLocation) < 1.5f)
-                visuals.transform.parent.localScale= UnityEngine.Vector3.Lerp(visuals.transform.parent.localScale, UnityEngine.Vector3.zero, 0.05f);  
+            if (Vector3.Distance(movementController.desiredGridLocation.ToVectorFloat(), movementController.currentWorldLocation) < 1.5f)
+                visuals.transform.parent.localScale= Vector3.Lerp(visuals.transform.parent.localScale, Vector3.zero, 0.05f);  
     }
 
     protected abstract bool ExecuteAbility();
