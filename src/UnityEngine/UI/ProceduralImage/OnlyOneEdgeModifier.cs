@@ -8,7 +8,7 @@ namespace UnityEngine.UI.ProceduralImage
     [SerializeField]
     private float radius = 0.0f;
     [SerializeField]
-    private OnlyOneEdgeModifier.ProceduralImageEdge side = OnlyOneEdgeModifier.ProceduralImageEdge.Top;
+    private ProceduralImageEdge side = ProceduralImageEdge.Top;
 
     public float Radius
     {
@@ -20,7 +20,7 @@ namespace UnityEngine.UI.ProceduralImage
       }
     }
 
-    public OnlyOneEdgeModifier.ProceduralImageEdge Side
+    public ProceduralImageEdge Side
     {
       get => side;
       // Unlike Radius, this setter does not mark vertices dirty, so a change shows only after the
@@ -36,13 +36,13 @@ namespace UnityEngine.UI.ProceduralImage
     {
       switch (side)
       {
-        case OnlyOneEdgeModifier.ProceduralImageEdge.Top:
+        case ProceduralImageEdge.Top:
           return new Vector4(radius, radius, 0.0f, 0.0f);
-        case OnlyOneEdgeModifier.ProceduralImageEdge.Right:
+        case ProceduralImageEdge.Right:
           return new Vector4(0.0f, radius, radius, 0.0f);
-        case OnlyOneEdgeModifier.ProceduralImageEdge.Bottom:
+        case ProceduralImageEdge.Bottom:
           return new Vector4(0.0f, 0.0f, radius, radius);
-        case OnlyOneEdgeModifier.ProceduralImageEdge.Left:
+        case ProceduralImageEdge.Left:
           return new Vector4(radius, 0.0f, 0.0f, radius);
         default:
           return new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
