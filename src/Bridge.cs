@@ -14,22 +14,22 @@ public class Bridge : AbstractCharacterVariant
 
     /// <summary>
     /// Needs an empty cell ahead, a non-empty cell two ahead and no falling floor here or two
-    /// ahead; both locals are named the other way round.
+    /// ahead.
     /// </summary>
     public override bool CanAbilityBeActivated()
     {
-        Vector2Int twoTilesAheadLocation = rotationController.forward + movementController.currentGridLocation;
-        bool isForwardGridLocationEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(twoTilesAheadLocation);
+        Vector2Int tileAheadLocation = rotationController.forward + movementController.currentGridLocation;
+        bool isForwardGridLocationEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(tileAheadLocation);
         
-        Vector2Int tileAheadLocation = rotationController.forward * 2 + movementController.currentGridLocation;
-        bool isTileAheadNotEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(tileAheadLocation) == false;
+        Vector2Int twoTilesAheadLocation = rotationController.forward * 2 + movementController.currentGridLocation;
+        bool isTwoTilesAheadNotEmpty = GameManager.instance.currentLevel.worldManager.IsGridLocationEmpty(twoTilesAheadLocation) == false;
         
-        bool isFloorUnderneath =
+        bool isFallingFloorAtEitherEnd =
             GameManager.instance.currentLevel.worldManager.IsGridLocationFallingFloor(
                 movementController.currentGridLocation, out FallTrigger ft) ||
-            GameManager.instance.currentLevel.worldManager.IsGridLocationFallingFloor(tileAheadLocation, out ft);
+            GameManager.instance.currentLevel.worldManager.IsGridLocationFallingFloor(twoTilesAheadLocation, out ft);
         
-        return isForwardGridLocationEmpty && isTileAheadNotEmpty && isFloorUnderneath == false;
+        return isForwardGridLocationEmpty && isTwoTilesAheadNotEmpty && isFallingFloorAtEitherEnd == false;
     }
     
     void OnDrawGizmos()
